@@ -69,8 +69,8 @@ public class DrinkMoveTime : MonoBehaviour
         isDrinkMove = false;
         isDrinkMoveTime = false;
         dBottle.SetActive(false);
-        // Pays the amount that DrinkGold worked out when the bottle appeared.
-        itemGold += o_Gold;
+        // Adds the amount that DrinkGold worked out when the bottle appeared to the gold as it is now.
+        itemGold = System.Convert.ToInt64(DefaultData.Instance.disGold) + o_Gold;
         DefaultData.Instance.disGold = itemGold.ToString();
         
         DefaultData.Instance.btnClick.Gold.text = DefaultData.Instance.TextDisplay(DefaultData.Instance.disGold);

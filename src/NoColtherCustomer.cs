@@ -96,6 +96,9 @@ public class NoColtherCustomer : MonoBehaviour
         lockerRoom = GameObject.Find("LockerRoom").transform;
         endPoint = GameObject.Find("EndPoint").transform;
         ShowerRoom = GameObject.Find("ShowerRoomPoint").transform;
+        // The helper is hidden between waterings, where GameObject.Find misses it.
+        ladyBird = ShowerRoom.GetChild(0).gameObject;
+        sePreSweat = GameObject.Find("zhengqi");
         sePreChanging = GameObject.Find("changing2");
         clone = GameObject.Find("BirthPoint").GetComponent<ClonePrefab>();
         _collider = transform.GetComponent<Collider>();

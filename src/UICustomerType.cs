@@ -1,0 +1,7 @@
+/// <summary>
+/// The forms of the customer panel; each names its child of the CustomerPanel.
+/// </summary>
+public enum UICustomerType
+{
+    SaunaRoom
+}
