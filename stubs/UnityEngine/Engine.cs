@@ -21,8 +21,6 @@ namespace UnityEngine
 
         // max is excluded.
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public static class Debug
@@ -44,10 +42,8 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value ?? "";
         public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
 
         public static void Save()
         {

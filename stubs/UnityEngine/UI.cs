@@ -17,8 +17,6 @@ namespace UnityEngine.Events
             if (call != null) listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call) => listeners.RemoveAll(l => l == call);
-
         // Listeners in order; one that throws is recorded and the others still run.
         public void Invoke()
         {
