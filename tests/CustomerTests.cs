@@ -17,6 +17,8 @@ public class CustomerTests : GameTest
         RunUntil(() => (customer = Object.FindObjectsOfType<NoColtherCustomer>().FirstOrDefault(c => c.project == device)) != null, 30, "a customer at the device");
         Assert.True(customer.WaterRipple.activeSelf);
         Assert.DoesNotContain(device, LoadPro.listProject);
+        // The others queue at the gate while no spot is free.
+        Assert.Contains(Object.FindObjectsOfType<HaveColtherCustomer>(), c => c.isToGate && c.c_Agent.isStopped);
 
         long gold = Gold;
         RunUntil(() => Gold != gold, 15, "the service pays");

@@ -15,6 +15,7 @@ public class PanelTests : GameTest
         Assert.False(OnTop("MainPanel"));
         Assert.False(Game.Click("PriceBtn"));
         Assert.Equal(2000, Gold);
+        Assert.True(GameObject.Find("MusicBtn").GetComponent<Button>().TakesClicks);
 
         Assert.True(Game.Click("CloseButton"));
         Assert.True(OnTop("MainPanel"));
