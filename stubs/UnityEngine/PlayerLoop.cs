@@ -52,12 +52,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            var all = new List<MonoBehaviour>();
-            foreach (var go in Scene.objects)
-                if (go.Live)
-                    foreach (var c in go.components)
-                        if (c is MonoBehaviour mb) all.Add(mb);
-            foreach (var mb in all) mb.Call(mb.Table.quit);
+            foreach (var mb in Object.FindObjectsOfType<MonoBehaviour>()) mb.Call(mb.Table.quit);
             PlayerPrefs.Save();
         }
 
@@ -81,19 +76,8 @@ namespace UnityEngine
 
         static void TriggerPhase()
         {
-            var boxes = new List<Collider>();
-            var boxes2D = new List<Collider2D>();
-            int count = Scene.objects.Count;
-            for (int i = 0; i < count; i++)
-            {
-                var go = Scene.objects[i];
-                if (!go.Live) continue;
-                foreach (var c in go.components)
-                {
-                    if (c is Collider k && k.enabled) boxes.Add(k);
-                    else if (c is Collider2D k2 && k2.enabled) boxes2D.Add(k2);
-                }
-            }
+            var boxes = Array.FindAll(Object.FindObjectsOfType<Collider>(), k => k.enabled);
+            var boxes2D = Array.FindAll(Object.FindObjectsOfType<Collider2D>(), k => k.enabled);
             var now = new HashSet<ColliderPair>();
             FindOverlaps(boxes, 3, now);
             FindOverlaps(boxes2D, 2, now);
@@ -116,9 +100,9 @@ namespace UnityEngine
 
         // Each box once (world center, half size), then sort-and-sweep along x; strict overlap on
         // the first `axes` axes.
-        static void FindOverlaps<T>(List<T> cols, int axes, HashSet<ColliderPair> found) where T : Behaviour
+        static void FindOverlaps<T>(T[] cols, int axes, HashSet<ColliderPair> found) where T : Behaviour
         {
-            int n = cols.Count;
+            int n = cols.Length;
             var center = new Vector3[n];
             var half = new Vector3[n];
             var order = new int[n];
@@ -164,15 +148,7 @@ namespace UnityEngine
 
         static void UpdatePhase()
         {
-            var snapshot = new List<MonoBehaviour>();
-            int count = Scene.objects.Count;
-            for (int i = 0; i < count; i++)
-            {
-                var go = Scene.objects[i];
-                if (!go.Live) continue;
-                foreach (var c in go.components)
-                    if (c is MonoBehaviour mb && mb.started && mb.enabled) snapshot.Add(mb);
-            }
+            var snapshot = Array.FindAll(Object.FindObjectsOfType<MonoBehaviour>(), mb => mb.started && mb.enabled);
             foreach (var mb in snapshot)
                 if (mb.enabled && mb.gameObject.Live) mb.Call(mb.Table.update);
         }
@@ -190,36 +166,23 @@ namespace UnityEngine
 
         static void AgentPhase()
         {
-            int count = Scene.objects.Count;
-            for (int i = 0; i < count; i++)
-            {
-                var go = Scene.objects[i];
-                if (!go.Live) continue;
-                foreach (var c in go.components)
-                    if (c is NavMeshAgent agent && agent.enabled)
-                    {
-                        try { agent.Step(); }
-                        catch (Exception ex) { Record(ex); }
-                    }
-            }
+            foreach (var agent in Object.FindObjectsOfType<NavMeshAgent>())
+                if (agent.enabled)
+                {
+                    try { agent.Step(); }
+                    catch (Exception ex) { Record(ex); }
+                }
         }
 
+        // An animation event may deactivate objects: each animator is checked again before its step.
         static void AnimatorPhase()
         {
-            int count = Scene.objects.Count;
-            for (int i = 0; i < count; i++)
-            {
-                var go = Scene.objects[i];
-                for (int k = 0; k < go.components.Count; k++)
+            foreach (var anim in Object.FindObjectsOfType<Animator>())
+                if (anim.gameObject.Live && anim.enabled && anim.runtimeAnimatorController != null)
                 {
-                    if (!go.Live) break;
-                    if (go.components[k] is Animator anim && anim.enabled && anim.runtimeAnimatorController != null)
-                    {
-                        try { anim.Step(); }
-                        catch (Exception ex) { Record(ex); }
-                    }
+                    try { anim.Step(); }
+                    catch (Exception ex) { Record(ex); }
                 }
-            }
         }
     }
 }
