@@ -154,7 +154,7 @@ public static class Game
 
         BasePanel or = Panel(UIPanelType.OfflineRevenuePanel, true);
         Make("ORText", or.gameObject, Vector3.zero, typeof(Text));
-        Btn("ORGoldBtn", or.gameObject, () => DefaultData.Instance.btnClick.OnClickORGold(), or.OnDisGoldPSClick);
+        Btn("ORGoldBtn", or.gameObject, () => DefaultData.Instance.btnClick.OnClickORGold(), or.OnDisGoldPSClick, or.OnCloseDoubleClick);
 
         Make("LoadingText", Panel(UIPanelType.Loading, false).gameObject, Vector3.zero, typeof(Text)).GetComponent<Text>().text = "Loading";
 
@@ -163,7 +163,7 @@ public static class Game
         BasePanel up = Panel(UIPanelType.UpgradePanel, true);
         foreach (string text in new[] { "UGetGold", "CurrentLevel", "NextLevel" })
             Make(text, up.gameObject, Vector3.zero, typeof(Text));
-        Btn("UGetGoldBtn", up.gameObject, () => DefaultData.Instance.upgrade.OnClickGetGold(), up.OnDisGoldPSClick);
+        Btn("UGetGoldBtn", up.gameObject, () => DefaultData.Instance.upgrade.OnClickGetGold(), up.OnDisGoldPSClick, up.OnCloseDoubleClick);
 
         BasePanel set = Panel(UIPanelType.SetUpPanel, true);
         SetUp setUp = set.gameObject.AddComponent<SetUp>();

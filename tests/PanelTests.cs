@@ -161,5 +161,9 @@ public class PanelTests : GameTest
         Assert.True(Game.Click("ORGoldBtn"));
         Assert.Equal(20000, Gold);
         Assert.True(Effect("MainGoldPSPoint", 0).isPlaying);
+        // Collecting closes the panel: the revenue is paid once and the main panel takes clicks.
+        Assert.False(Game.Click("ORGoldBtn"));
+        Assert.Equal(20000, Gold);
+        Assert.True(OnTop("MainPanel"));
     }
 }

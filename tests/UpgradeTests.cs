@@ -83,5 +83,9 @@ public class UpgradeTests : GameTest
         Assert.True(Game.Click("UGetGoldBtn"));
         Assert.Equal(gold + 500, Gold);
         Assert.True(Effect("MainGoldPSPoint", 0).isPlaying);
+        // Collecting closes the panel: the reward is paid once and the main panel takes clicks.
+        Assert.False(Game.Click("UGetGoldBtn"));
+        Assert.Equal(gold + 500, Gold);
+        Assert.True(OnTop("MainPanel"));
     }
 }
