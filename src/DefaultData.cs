@@ -259,8 +259,7 @@ public class DefaultData
         btnClick.Diamond.text = TextDisplay(disDiamond);
         Exp = PlayerPrefs.GetInt("Exp");
 
-        // Base prompt time. GetManagerData counts 6000 of these units as one hour and 60 as one
-        // minute.
+        // Base prompt time in seconds: 100 minutes, which GetManagerData shows as 1 hour 40 minutes.
         defaultPromptTime = 100 * 60;
     }
 
@@ -426,8 +425,8 @@ public class DefaultData
         SetLevel("Speed", _level);
 
         btnClick.disSpeed = r.Speed[_level - 1].GiveGold.ToString();
-        btnClick.getGoldTime = float.Parse(r.Speed[_level - 1].GetGoldTime);
-        btnClick.speedTime = float.Parse(r.Speed[_level - 1].GetSpeed);
+        btnClick.getGoldTime = float.Parse(r.Speed[_level - 1].GetGoldTime, System.Globalization.CultureInfo.InvariantCulture);
+        btnClick.speedTime = float.Parse(r.Speed[_level - 1].GetSpeed, System.Globalization.CultureInfo.InvariantCulture);
         // Each speed level adds its GetSpeed to aniSpeed instead of replacing it, so calling this
         // twice for one level adds twice. For example, aniSpeed 1 with GetSpeed 0.2 gives 1.2.
         aniSpeed += 1 * btnClick.speedTime;
@@ -556,11 +555,11 @@ public class DefaultData
 
         SetLevel("Manager", _level);
 
-        // For example, PromptTime 1500 gives 7500, shown as 1 hour 25 minutes. The base alone
-        // gives 1 hour 0 minutes.
+        // In seconds. For example, PromptTime 1500 gives 7500, shown as 2 hours 5 minutes. The
+        // base alone gives 1 hour 40 minutes.
         currentPromptTime = defaultPromptTime + r.Manager[_level - 1].PromptTime;
-        int hour = currentPromptTime / (60 * 100);
-        int min = (currentPromptTime % (60 * 100)) / 60;
+        int hour = currentPromptTime / (60 * 60);
+        int min = (currentPromptTime % (60 * 60)) / 60;
 
         string str = "最高" + hour.ToString() + "小时" + min.ToString() + "分钟";
 

@@ -146,9 +146,9 @@ public class NoColtherCustomer : MonoBehaviour
         if (aniInfo.IsName("cheer"))
         {
             
-            // Past 80% of "cheer" the gold is shown and the customer heads to the exit. This block
-            // runs on every frame the condition holds.
-            if (aniInfo.normalizedTime > 0.8f)  //强制运行得到结果
+            // Past 80% of "cheer" the gold is shown and the customer heads to the exit. isCheer
+            // keeps this to the first such frame of the visit.
+            if (aniInfo.normalizedTime > 0.8f && !isCheer)  //强制运行得到结果
             { 
                 itemGold = DefaultData.Instance.disCurrentGold.ToString();
                 getGoldPoint.SetActive(true) ;
@@ -350,6 +350,7 @@ public class NoColtherCustomer : MonoBehaviour
             if (DefaultData.Instance.isDoubleExp)
             {
                 DefaultData.Instance.Exp =DefaultData.Instance.Exp + 2;
+                PlayerPrefs.SetInt("Exp", DefaultData.Instance.Exp);
             }
             else
             {
@@ -357,6 +358,7 @@ public class NoColtherCustomer : MonoBehaviour
                 PlayerPrefs.SetInt("Exp", DefaultData.Instance.Exp);
             }
             c_Prefab = null;
+            isCheer = false;
             ObjectPool.GetInstance().RecycleObj(gameObject); //回收
         }
 

@@ -36,7 +36,7 @@ public class OfflineTimeManager : MonoBehaviour
     public long ORGetGold()
     {
         int promptTime = PlayerPrefs.GetInt("MPromptTime");
-        double maxTime = promptTime / (60 * 100) * 3600 + (promptTime % (60 * 100)) / 60 * 60;
+        double maxTime = promptTime / (60 * 60) * 3600 + (promptTime % (60 * 60)) / 60 * 60;
         double seconds = System.Math.Min(time, maxTime);
 
         ButtonClick btnClick = DefaultData.Instance.btnClick;

@@ -89,9 +89,9 @@ public class RotaryTable : MonoBehaviour
             GetReward();
             initSpeed = 600;
             isPause = false;
+            // Delays the currency effect by rtMaxTime so it plays as the wheel stops.
+            StartCoroutine(DisGoldPS());
         }
-        // Delays the currency effect by rtMaxTime so it plays as the wheel stops.
-        StartCoroutine(DisGoldPS());
     }
 
     IEnumerator DisGoldPS()

@@ -26,7 +26,7 @@ public class Upgrade : MonoBehaviour
         upgradeSlider = GameObject.Find("UpgradeSlider");
         uSlider = upgradeSlider.GetComponent<Slider>();
         // Replaces the field default of 1 with the saved level.
-        upgradeLevel = PlayerPrefs.GetInt("Upgrade");
+        upgradeLevel = PlayerPrefs.GetInt("Upgrade", upgradeLevel);
     }
 
     public void GetUpgradeText()

@@ -26,6 +26,11 @@ public class CustomerTests : GameTest
         Assert.Equal(gold + 65, Gold);
         Assert.Contains(device, LoadPro.listProject);
         Assert.False(customer.WaterRipple.activeSelf);
+        // The cheer shows the gold and plays its sound once.
+        RunUntil(() => customer.getGoldPoint.activeSelf, 5, "the gold shows");
+        Data.GetGoldAudio.isPlaying = false;
+        PlayerLoop.Frame();
+        Assert.False(Data.GetGoldAudio.isPlaying);
 
         RunUntil(() => !customer.gameObject.activeSelf, 20, "the customer leaves");
         Assert.Equal(1, Data.Exp);
@@ -39,6 +44,7 @@ public class CustomerTests : GameTest
         Start();
         // With the device taken, only the sauna serves: its watering is what pays.
         LoadPro.listProject.Remove(LoadPro.points[0].GetChild(0));
+        Data.GetDoubleExp();
         ParticleSystem steam = GameObject.Find("zhengqi").GetComponent<ParticleSystem>();
         ParticleSystem watering = Data.sePreWatering;
         int most = 0;
@@ -61,6 +67,9 @@ public class CustomerTests : GameTest
         Assert.True(steam.isPlaying);
         Assert.True(watering.isPlaying);
         Assert.True(Gold > gold);
+        // Double exp is saved as it is gained.
+        Assert.True(Data.Exp > 0);
+        Assert.Equal(Data.Exp, PlayerPrefs.GetInt("Exp"));
     }
 
     [Fact]

@@ -151,19 +151,19 @@ public class PanelTests : GameTest
     [Fact]
     public void OfflineRevenueShowsAndPaysTheGoldOfTheManagersTime()
     {
-        // Away two hours; the first manager level keeps one hour; 60 gold per 12 s service.
+        // Away two hours; the first manager level keeps 100 minutes; 60 gold per 12 s service.
         Saved(() => PlayerPrefs.SetString("QuitTime", DateTime.Now.AddHours(-2).Ticks.ToString()));
         Start();
         PlayerLoop.Run(3);
         Assert.True(OnTop("OfflineRevenuePanel"));
-        Assert.Equal("18K", Text("ORText"));
+        Assert.Equal("30K", Text("ORText"));
 
         Assert.True(Game.Click("ORGoldBtn"));
-        Assert.Equal(20000, Gold);
+        Assert.Equal(32000, Gold);
         Assert.True(Effect("MainGoldPSPoint", 0).isPlaying);
         // Collecting closes the panel: the revenue is paid once and the main panel takes clicks.
         Assert.False(Game.Click("ORGoldBtn"));
-        Assert.Equal(20000, Gold);
+        Assert.Equal(32000, Gold);
         Assert.True(OnTop("MainPanel"));
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,7 +17,12 @@ public class UpgradeTests : GameTest
 
         Assert.True(Game.Click("PriceBtn"));
         Assert.Equal((1900, "2", "200"), (Gold, Text("PriceLevel"), Text("PriceGiveGold")));
+        // The table's decimals read the same where the locale writes a decimal comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Assert.True(Game.Click("SpeedBtn"));
+        CultureInfo.CurrentCulture = culture;
+        Assert.Equal((11.8f, 0.2f), (Data.btnClick.getGoldTime, Data.btnClick.speedTime));
         Assert.Equal((1750, "2", "300"), (Gold, Text("SpeedLevel"), Text("SpeedGiveGold")));
         Assert.True(Game.Click("DeviceBtn"));
         Assert.Equal((1450, "2", "800"), (Gold, Text("DeviceLevel"), Text("DeviceGiveGold")));
@@ -59,7 +65,7 @@ public class UpgradeTests : GameTest
         Assert.Equal((700, 4), (Gold, PlayerPrefs.GetInt("WN")));
         // The other upgrades of the panel are bought the same way while gold lasts.
         Assert.True(Game.Click("MBtn"));
-        Assert.Equal((200, "最高1小时25分钟"), (Gold, Text("MPromptTime")));
+        Assert.Equal((200, "最高2小时5分钟"), (Gold, Text("MPromptTime")));
     }
 
     [Fact]
