@@ -350,13 +350,12 @@ public class NoColtherCustomer : MonoBehaviour
             if (DefaultData.Instance.isDoubleExp)
             {
                 DefaultData.Instance.Exp =DefaultData.Instance.Exp + 2;
-                PlayerPrefs.SetInt("Exp", DefaultData.Instance.Exp);
             }
             else
             {
                 DefaultData.Instance.Exp=DefaultData.Instance.Exp+1;
-                PlayerPrefs.SetInt("Exp", DefaultData.Instance.Exp);
             }
+            PlayerPrefs.SetInt("Exp", DefaultData.Instance.Exp);
             c_Prefab = null;
             isCheer = false;
             ObjectPool.GetInstance().RecycleObj(gameObject); //回收
