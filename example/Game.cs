@@ -248,7 +248,7 @@ public static class Game
             foreach (string part in new[] { "Frame", "Current", "Gem", "Claimed" })
                 Make(part, cell, Vector3.zero);
         }
-        Btn("SignInCurrentDay", panel, signIn.OnBtnGetRewordClick);
+        Btn("SignInCurrentDay", panel, signIn.OnBtnGetRewardClick);
         CurrencyPoint("SignInGoldPSPoint", panel);
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 //生成客人
 public class ClonePrefab : MonoBehaviour
 {
-    public float cloneIntervas;  //时间间隔
+    public float cloneInterval;  //时间间隔
     private float currentTime;  //记录了界面确认时间
     public Transform clonePoint;  //复制点位
     public GameObject cPrefab;  //克隆的预制件
@@ -38,14 +38,14 @@ public class ClonePrefab : MonoBehaviour
         doorMax = GameObject.Find("DoorMax").GetComponent<TextMesh>();
         doorCurrent = GameObject.Find("DoorCurrent").GetComponent<TextMesh>();
         num = 5;
-        cloneIntervas =GetCloneSpeed("CloneSpeed");
+        cloneInterval =GetCloneSpeed("CloneSpeed");
     }
 
     void Update()
     {
         CustomerCloneName();
         //时间 < 生成的时间
-        if (Time.time - currentTime < cloneIntervas)
+        if (Time.time - currentTime < cloneInterval)
         {
             return;
         }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class CustomerBtnClick : MonoBehaviour
 {
-    public int WaitLevel, solicitLevel, drinkLevel, airLevel, sanuaRoomLevel, mLevel, d_IDLevel, d_ID;
+    public int WaitLevel, solicitLevel, drinkLevel, airLevel, saunaRoomLevel, mLevel, d_IDLevel, d_ID;
 
     /// <summary>
     /// 显示按钮的价格
@@ -96,8 +96,8 @@ public class CustomerBtnClick : MonoBehaviour
     public void OnClickSRBtn()
     {
         DefaultData.Instance.btnClick.LessGold(disSR);
-        sanuaRoomLevel++;
-        DefaultData.Instance.GetSanuaRoomData(sanuaRoomLevel);
+        saunaRoomLevel++;
+        DefaultData.Instance.GetSaunaRoomData(saunaRoomLevel);
         DefaultData.Instance.ClickBtnAudio.Play();
     }
 

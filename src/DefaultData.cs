@@ -532,9 +532,9 @@ public class DefaultData
         cusBtnClick.t_ACGiveGold.text = TextDisplay(cusBtnClick.disAC);
     }
 
-    public void GetSanuaRoomData(int _level)
+    public void GetSaunaRoomData(int _level)
     {
-        cusBtnClick.sanuaRoomLevel = _level;
+        cusBtnClick.saunaRoomLevel = _level;
         if (_level >= r.SaunaRoom.Count)
             return;
 

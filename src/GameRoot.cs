@@ -29,7 +29,7 @@ public class GameRoot : MonoBehaviour
         DefaultData.Instance.GetSolicitCustomersData(DefaultData.Instance.GetLevel("SC"));
         DefaultData.Instance.GetDrinksData(DefaultData.Instance.GetLevel("D"));
         DefaultData.Instance.GetAirConditionerData(DefaultData.Instance.GetLevel("AC"));
-        DefaultData.Instance.GetSanuaRoomData(DefaultData.Instance.GetLevel("SR"));
+        DefaultData.Instance.GetSaunaRoomData(DefaultData.Instance.GetLevel("SR"));
         DefaultData.Instance.GetUpgradeData(DefaultData.Instance.GetLevel("Upgrade"));
         DefaultData.Instance.GetManagerData(DefaultData.Instance.GetLevel("Manager"));
         // The offline revenue panel opens only when the offline time exceeds 900.

@@ -10,19 +10,19 @@ public class RotaryTable : MonoBehaviour
 {
     private bool isPause = true;
     public float rtMaxTime = 5f;
-    private GameObject roolPointer;
+    private GameObject rollPointer;
     private float initSpeed;
     private int reward;
     public float rtCurrentTime;
 
     private bool isRt;
-    private Quaternion targetAngels;
+    private Quaternion targetAngles;
     public GameObject GoldPSPoint;
 
 
     private void Awake()
     {
-        roolPointer = GameObject.Find("RotaryTable");
+        rollPointer = GameObject.Find("RotaryTable");
     }
     private void Start()
     {
@@ -73,7 +73,7 @@ public class RotaryTable : MonoBehaviour
                 curDiamondCount = 100;
                 break;
         }
-        targetAngels = Quaternion.Euler(0, 0, reward);
+        targetAngles = Quaternion.Euler(0, 0, reward);
         DefaultData.Instance.GetRTDiamond(curDiamondCount);
         // The cast drops any fractional gold.
         disGold += (long)(curGoldCount);   
@@ -114,14 +114,14 @@ public class RotaryTable : MonoBehaviour
             {
                 // Slerp clamps t to 1. Example: 600 * 0.016 = 9.6, so this single step lands on
                 // the target angle. Zeroing initSpeed then ends the spin.
-                roolPointer.transform.localRotation = Quaternion.Slerp(roolPointer.transform.localRotation, targetAngels, initSpeed * Time.deltaTime);
+                rollPointer.transform.localRotation = Quaternion.Slerp(rollPointer.transform.localRotation, targetAngles, initSpeed * Time.deltaTime);
                 initSpeed = 0;
             }
             else
             {
                 isRt = true;
                 // Turns clockwise at 600 degrees per second.
-                roolPointer.transform.Rotate(new Vector3(0, 0, -1) * initSpeed * Time.deltaTime);
+                rollPointer.transform.Rotate(new Vector3(0, 0, -1) * initSpeed * Time.deltaTime);
             }
             if (initSpeed <= 0)
             {

@@ -77,7 +77,7 @@ public class SignInRewards : MonoBehaviour
         GoldPSPoint = GameObject.Find("SignInGoldPSPoint");
         GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = false;
     }
-    public void OnBtnGetRewordClick()
+    public void OnBtnGetRewardClick()
     {
         // One claim per calendar day. Only year, month and day are compared, so claims either side
         // of midnight count as different days.
