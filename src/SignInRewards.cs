@@ -2,14 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Seven-day sign-in. signNum counts claimed days, and signData holds the last claim time as a
-/// string in PlayerPrefs.
+/// Seven-day sign-in. signNum counts claimed days, and signDate holds the last claim time, saved as
+/// a string under signData in PlayerPrefs.
 /// </summary>
 public class SignInRewards : MonoBehaviour
 {
     int signNum;
     System.DateTime today;
-    System.DateTime signData;
+    System.DateTime signDate;
     public Transform diamondText;
     public Transform diamondImage;
 
@@ -33,7 +33,7 @@ public class SignInRewards : MonoBehaviour
         PlayerPrefs.SetInt("signNum", num);
     }
 
-    public string GetSignData()
+    public string GetSignDate()
     {
         if (PlayerPrefs.HasKey("signData"))
         {
@@ -48,10 +48,10 @@ public class SignInRewards : MonoBehaviour
         }
 
     }
-    public void SetSignData(System.DateTime data)
+    public void SetSignDate(System.DateTime date)
     {
         // Start reads this back with DateTime.Parse. Both sides use the current culture's format.
-        PlayerPrefs.SetString("signData", data.ToString());
+        PlayerPrefs.SetString("signData", date.ToString());
     }
     public void Start()
     {
@@ -60,10 +60,10 @@ public class SignInRewards : MonoBehaviour
         SignIn = GameObject.Find("SignInCurrentDay").GetComponent<Button>();
         today = System.DateTime.Now;
         signNum = GetSignNum();
-        signData = System.DateTime.Parse(GetSignData());
+        signDate = System.DateTime.Parse(GetSignDate());
         DiamondImage(signNum);
         // Already claimed today: progress is kept and setup stops here.
-        if (IsOneDay(signData, today))
+        if (IsOneDay(signDate, today))
         {
             return;
         }
@@ -81,7 +81,7 @@ public class SignInRewards : MonoBehaviour
     {
         // One claim per calendar day. Only year, month and day are compared, so claims either side
         // of midnight count as different days.
-        if (IsOneDay(signData, today))
+        if (IsOneDay(signDate, today))
         {
             SignIn.enabled = false;
             return;
@@ -90,8 +90,8 @@ public class SignInRewards : MonoBehaviour
         GoldPSPoint.GetComponent<UICurrencyCollect>().OnClickPS();
         i++;
         signNum++;
-        signData = today;
-        SetSignData(signData);
+        signDate = today;
+        SetSignDate(signDate);
         SetSignNum(signNum);
         // Index of the day just claimed. Example: the third claim reads child 2. That child's
         // object name is the diamond amount paid.
