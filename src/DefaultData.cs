@@ -206,9 +206,9 @@ public class DefaultData
     }
 
     /// <summary>
-    /// Unit suffixes for TextCompany, read from the end of the table backwards.
+    /// Unit suffixes for TextUnit, read from the end of the table backwards.
     /// </summary>
-    string[] str = { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K" };
+    string[] units = { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K" };
 
     /// <summary>
     /// 水雾效果
@@ -266,41 +266,35 @@ public class DefaultData
 
     public int count;
     private double disNum;
-    private string company;
-    private string disPlay;
     /// <summary>
     /// Divides by 1000, rounded to one decimal, and steps one letter earlier for each further
     /// factor of 1000. For example, 1500 gives "1.5K" and 2,500,000 gives "2.5J". long.MaxValue
     /// only reaches "F", so the index stays in range.
     /// </summary>
-    public string TextCompany(double num)
+    public string TextUnit(double num)
     {
         disNum = System.Math.Round(num / 1000, 1);
 
         if (disNum < 1000)
         {
-            company = str[count - 1];
-            disPlay = disNum.ToString() + company;
-            return disPlay;
+            return disNum.ToString() + units[count - 1];
         }
         else
         {
             count--;
-            return TextCompany(disNum);
+            return TextUnit(disNum);
         }
     }
 
     public string TextDisplay(string _str)
     {
-        // This must be reset before each TextCompany call, since TextCompany decrements this
+        // This must be reset before each TextUnit call, since TextUnit decrements this
         // shared field.
-        count = str.Length;
+        count = units.Length;
 
         // Convert.ToInt64 throws on non-numeric text, including an already abbreviated string such
         // as "1.5K".
-        long i = System.Convert.ToInt64(_str);
-
-        disNum = i;
+        disNum = System.Convert.ToInt64(_str);
 
         if (disNum < 1000)
         {
@@ -308,8 +302,7 @@ public class DefaultData
         }
         else
         {
-            disPlay = TextCompany(disNum);
-            return disPlay;
+            return TextUnit(disNum);
         }
     }
 
