@@ -53,18 +53,18 @@ public class ButtonClick : MonoBehaviour
 
     private void Awake()
     {
-        t_PriceLevel = FindMethod("PriceLevel").GetComponent<Text>();
-        t_PriceGiveGold = FindMethod("PriceGiveGold").GetComponent<Text>();
-        t_SpeedLevel = FindMethod("SpeedLevel").GetComponent<Text>();
-        t_SpeedGiveGold = FindMethod("SpeedGiveGold").GetComponent<Text>();
-        t_DeviceLevel = FindMethod("DeviceLevel").GetComponent<Text>();
-        t_DeviceGiveGold = FindMethod("DeviceGiveGold").GetComponent<Text>();
+        t_PriceLevel = FindObject("PriceLevel").GetComponent<Text>();
+        t_PriceGiveGold = FindObject("PriceGiveGold").GetComponent<Text>();
+        t_SpeedLevel = FindObject("SpeedLevel").GetComponent<Text>();
+        t_SpeedGiveGold = FindObject("SpeedGiveGold").GetComponent<Text>();
+        t_DeviceLevel = FindObject("DeviceLevel").GetComponent<Text>();
+        t_DeviceGiveGold = FindObject("DeviceGiveGold").GetComponent<Text>();
 
         // These are looked up and cached before being hidden below, because GameObject.Find does
         // not return inactive objects.
-        doubleSpeed = FindMethod("DoubleSpeed");
-        doubleGold = FindMethod("DoubleGold");
-        doubleExp = FindMethod("DoubleExp");
+        doubleSpeed = FindObject("DoubleSpeed");
+        doubleGold = FindObject("DoubleGold");
+        doubleExp = FindObject("DoubleExp");
 
         doubleSpeed.SetActive(false);
         doubleGold.SetActive(false);
@@ -281,14 +281,14 @@ public class ButtonClick : MonoBehaviour
         if (haveGold < giveGold)
         {
             IsDisFlow(btnName, false);
-            FindMethod(btnName).GetComponent<Image>().sprite = graybtn;
-            FindMethod(btnName).GetComponent<Button>().enabled = false;
+            FindObject(btnName).GetComponent<Image>().sprite = graybtn;
+            FindObject(btnName).GetComponent<Button>().enabled = false;
         }
         else
         {
             IsDisFlow(btnName, true);
-            FindMethod(btnName).GetComponent<Image>().sprite = normalbtn;
-            FindMethod(btnName).GetComponent<Button>().enabled = true;
+            FindObject(btnName).GetComponent<Image>().sprite = normalbtn;
+            FindObject(btnName).GetComponent<Button>().enabled = true;
         }
     }
 
@@ -306,7 +306,7 @@ public class ButtonClick : MonoBehaviour
         Gold.text = DefaultData.Instance.TextDisplay(DefaultData.Instance.disGold);
     }
 
-    private GameObject FindMethod(string findName)
+    private GameObject FindObject(string findName)
     {
         GameObject _obj = GameObject.Find(findName);
         return _obj;

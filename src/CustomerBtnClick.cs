@@ -20,28 +20,28 @@ public class CustomerBtnClick : MonoBehaviour
 
     private void Awake()
     {
-        t_WNExtra = FindMethod("WNExtra");
-        t_WNGiveGold = FindMethod("WNGiveGold");
-        t_SCExtraPeople = FindMethod("SCExtraPeople");
-        t_SCGiveGold = FindMethod("SCGiveGold");
-        t_DExtraPrice = FindMethod("DExtraPrice");
-        t_DGiveGold = FindMethod("DGiveGold");
-        t_ACExtraSpeed = FindMethod("ACExtraSpeed");
-        t_ACGiveGold = FindMethod("ACGiveGold");
-        t_SRExtraPrice = FindMethod("SRExtraPrice");
-        t_SRGiveGold = FindMethod("SRGiveGold");
-        t_MPromptTime = FindMethod("MPromptTime");
-        t_MGiveGold = FindMethod("MGiveGold");
-        t_DIDGoldAdd = FindMethod("DIDGoldAdd");
-        t_DIDName = FindMethod("DIDName");
-        t_RLevel = FindMethod("RLevel");
-        t_RID = FindMethod("RID");
-        t_CurRPI = FindMethod("CurRPI");
-        t_NextRPI = FindMethod("NextRPI");
-        t_RGiveGold = FindMethod("RGiveGold");
+        t_WNExtra = FindText("WNExtra");
+        t_WNGiveGold = FindText("WNGiveGold");
+        t_SCExtraPeople = FindText("SCExtraPeople");
+        t_SCGiveGold = FindText("SCGiveGold");
+        t_DExtraPrice = FindText("DExtraPrice");
+        t_DGiveGold = FindText("DGiveGold");
+        t_ACExtraSpeed = FindText("ACExtraSpeed");
+        t_ACGiveGold = FindText("ACGiveGold");
+        t_SRExtraPrice = FindText("SRExtraPrice");
+        t_SRGiveGold = FindText("SRGiveGold");
+        t_MPromptTime = FindText("MPromptTime");
+        t_MGiveGold = FindText("MGiveGold");
+        t_DIDGoldAdd = FindText("DIDGoldAdd");
+        t_DIDName = FindText("DIDName");
+        t_RLevel = FindText("RLevel");
+        t_RID = FindText("RID");
+        t_CurRPI = FindText("CurRPI");
+        t_NextRPI = FindText("NextRPI");
+        t_RGiveGold = FindText("RGiveGold");
     }
 
-    Text FindMethod(string findName)
+    Text FindText(string findName)
     {
         return GameObject.Find(findName).GetComponent<Text>();
     }

@@ -18,7 +18,7 @@ public class Upgrade : MonoBehaviour
     private void Awake()
     {
 
-        uLevel = FindMethod("UpgradeLevel");
+        uLevel = FindText("UpgradeLevel");
     }
     void Start()
     {
@@ -31,12 +31,12 @@ public class Upgrade : MonoBehaviour
 
     public void GetUpgradeText()
     {
-        t_UGetGold = FindMethod("UGetGold");
+        t_UGetGold = FindText("UGetGold");
         currentLevel = GameObject.Find("CurrentLevel").GetComponent<Text>();
         nextLevel = GameObject.Find("NextLevel").GetComponent<Text>();
     }
 
-    Text FindMethod(string findName)
+    Text FindText(string findName)
     {
         return GameObject.Find(findName).GetComponent<Text>();
     }
