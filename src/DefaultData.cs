@@ -138,7 +138,7 @@ public class DefaultData
 
     public float aniSpeed = 1, agentSpeed = 3;
 
-    public Root r;
+    public Root data;
 
     public ButtonClick btnClick;
     public CustomerBtnClick cusBtnClick;
@@ -244,7 +244,7 @@ public class DefaultData
         // Resources.Load returns null when the asset is missing, and text.text would then throw.
         TextAsset text = Resources.Load<TextAsset>("Json/BathingDatabase");
 
-        r = JsonMapper.ToObject<Root>(text.text);
+        data = JsonMapper.ToObject<Root>(text.text);
 
 
         btnClick = GameObject.Find("MainPanel").GetComponent<ButtonClick>();
@@ -399,27 +399,27 @@ public class DefaultData
     public void GetPriceData(int _level)
     {
         btnClick.t_PriceLevel.text = _level.ToString();
-        if (_level >= r.Price.Count)
+        if (_level >= data.Price.Count)
             return;
 
         SetLevel("Price",_level);
 
-        btnClick.disPrice = r.Price[_level - 1].GiveGold.ToString();
-        btnClick.priceGetGold = System.Convert.ToInt64(r.Price[_level - 1].GetGold);
+        btnClick.disPrice = data.Price[_level - 1].GiveGold.ToString();
+        btnClick.priceGetGold = System.Convert.ToInt64(data.Price[_level - 1].GetGold);
         btnClick.t_PriceGiveGold.text = TextDisplay (btnClick.disPrice);
     }
 
     public void GetSpeedData(int _level)
     {
         btnClick.t_SpeedLevel.text = _level.ToString();
-        if (_level >= r.Speed.Count)
+        if (_level >= data.Speed.Count)
             return;
 
         SetLevel("Speed", _level);
 
-        btnClick.disSpeed = r.Speed[_level - 1].GiveGold.ToString();
-        btnClick.getGoldTime = float.Parse(r.Speed[_level - 1].GetGoldTime, System.Globalization.CultureInfo.InvariantCulture);
-        btnClick.speedTime = float.Parse(r.Speed[_level - 1].GetSpeed, System.Globalization.CultureInfo.InvariantCulture);
+        btnClick.disSpeed = data.Speed[_level - 1].GiveGold.ToString();
+        btnClick.getGoldTime = float.Parse(data.Speed[_level - 1].GetGoldTime, System.Globalization.CultureInfo.InvariantCulture);
+        btnClick.speedTime = float.Parse(data.Speed[_level - 1].GetSpeed, System.Globalization.CultureInfo.InvariantCulture);
         // Each speed level adds its GetSpeed to aniSpeed instead of replacing it, so calling this
         // twice for one level adds twice. For example, aniSpeed 1 with GetSpeed 0.2 gives 1.2.
         aniSpeed += 1 * btnClick.speedTime;
@@ -430,13 +430,13 @@ public class DefaultData
     public void GetDeviceData(int _level)
     {
         btnClick.t_DeviceLevel.text = _level.ToString();
-        if (_level >= r.Device.Count)
+        if (_level >= data.Device.Count)
             return;
 
         SetLevel("Device", _level);
 
-        btnClick.disDevice = r.Device[_level - 1].GiveGold.ToString();
-        btnClick.deviceID = System.Convert.ToInt32(r.Device[_level - 1].DeviceID);
+        btnClick.disDevice = data.Device[_level - 1].GiveGold.ToString();
+        btnClick.deviceID = System.Convert.ToInt32(data.Device[_level - 1].DeviceID);
         loadPro.LoadProjectPrefab(btnClick.deviceID);
         btnClick.t_DeviceGiveGold.text = TextDisplay(btnClick.disDevice);
     }
@@ -448,14 +448,14 @@ public class DefaultData
     public void LoadDeviceTODeviceLevel(int deviceLevel)
     {
         btnClick.t_DeviceLevel.text = deviceLevel.ToString();
-        btnClick.disDevice = r.Device[deviceLevel - 1].GiveGold.ToString();
-        btnClick.deviceID = System.Convert.ToInt32(r.Device[deviceLevel - 1].DeviceID);
+        btnClick.disDevice = data.Device[deviceLevel - 1].GiveGold.ToString();
+        btnClick.deviceID = System.Convert.ToInt32(data.Device[deviceLevel - 1].DeviceID);
         btnClick.t_DeviceGiveGold.text = TextDisplay(btnClick.disDevice);
 
         for (int i = 0; i < deviceLevel; i++)
         {
             loadPro.isOffline = true;
-            loadPro.LoadProjectPrefab(System.Convert.ToInt32(r.Device[i].DeviceID));
+            loadPro.LoadProjectPrefab(System.Convert.ToInt32(data.Device[i].DeviceID));
         }
     }
 
@@ -463,60 +463,60 @@ public class DefaultData
     public void GetWaitNumberData(int _level)
     {
         cusBtnClick.WaitLevel = _level;
-        if (_level >= r.WaitNumber.Count)
+        if (_level >= data.WaitNumber.Count)
             return;
 
         SetLevel("WN", _level);
 
-        WNExtra = r.WaitNumber[_level - 1].WaitNumber;
+        WNExtra = data.WaitNumber[_level - 1].WaitNumber;
 
         cusBtnClick.t_WNExtra.text = "等待人数：" + WNExtra.ToString();
-        cusBtnClick.disWN = r.WaitNumber[_level - 1].GiveGold.ToString();
+        cusBtnClick.disWN = data.WaitNumber[_level - 1].GiveGold.ToString();
         cusBtnClick.t_WNGiveGold.text = TextDisplay (cusBtnClick.disWN);
     }
 
     public void GetSolicitCustomersData(int _level)
     {
         cusBtnClick.solicitLevel = _level;
-        if (_level >= r.SolicitCustomers.Count)
+        if (_level >= data.SolicitCustomers.Count)
             return;
 
         SetLevel("SC", _level);
 
-        SCExtra = r.SolicitCustomers[_level - 1].SolicitCustomers;
+        SCExtra = data.SolicitCustomers[_level - 1].SolicitCustomers;
 
         cusBtnClick.t_SCExtraPeople.text = "增长：" + SCExtra.ToString ()+"%";
-        cusBtnClick.disSC = r.SolicitCustomers[_level - 1].GiveGold.ToString();
+        cusBtnClick.disSC = data.SolicitCustomers[_level - 1].GiveGold.ToString();
         cusBtnClick.t_SCGiveGold.text = TextDisplay (cusBtnClick.disSC);
     }
 
     public void GetDrinksData(int _level)
     {
         cusBtnClick.drinkLevel = _level;
-        if (_level >= r.Drinks.Count)
+        if (_level >= data.Drinks.Count)
             return;
 
         SetLevel("D", _level);
 
-        DExtra = r.Drinks[_level - 1].ExtraPrice;
+        DExtra = data.Drinks[_level - 1].ExtraPrice;
 
         cusBtnClick.t_DExtraPrice.text =  "额外价格：" + DExtra.ToString();
-        cusBtnClick.disD = r.Drinks[_level - 1].GiveGold.ToString();
+        cusBtnClick.disD = data.Drinks[_level - 1].GiveGold.ToString();
         cusBtnClick.t_DGiveGold.text = TextDisplay(cusBtnClick.disD);
     }
 
     public void GetAirConditionerData(int _level)
     {
         cusBtnClick.airLevel = _level;
-        if (_level >= r.AirConditioner.Count)
+        if (_level >= data.AirConditioner.Count)
             return;
 
         SetLevel("AC", _level);
 
-        ACExtra = r.AirConditioner[_level - 1].ExtraSpeed;
+        ACExtra = data.AirConditioner[_level - 1].ExtraSpeed;
 
         cusBtnClick.t_ACExtraSpeed.text = "额外速度加成：" + (ACExtra*100).ToString () + "%";
-        cusBtnClick.disAC = r.AirConditioner[_level - 1].GiveGold.ToString();
+        cusBtnClick.disAC = data.AirConditioner[_level - 1].GiveGold.ToString();
 
         // This compounds on the current aniSpeed. For example, 2 with ExtraSpeed 0.1 becomes 2.2,
         // shown as "10%".
@@ -528,29 +528,29 @@ public class DefaultData
     public void GetSaunaRoomData(int _level)
     {
         cusBtnClick.saunaRoomLevel = _level;
-        if (_level >= r.SaunaRoom.Count)
+        if (_level >= data.SaunaRoom.Count)
             return;
 
         SetLevel("SR", _level);
 
-        SRExtra = r.SaunaRoom[_level - 1].PriceIncrease;
+        SRExtra = data.SaunaRoom[_level - 1].PriceIncrease;
 
         cusBtnClick.t_SRExtraPrice.text = "额外价格加成：" + (SRExtra * 100).ToString () + "%";
-        cusBtnClick.disSR = r.SaunaRoom[_level - 1].GiveGold.ToString();
+        cusBtnClick.disSR = data.SaunaRoom[_level - 1].GiveGold.ToString();
         cusBtnClick.t_SRGiveGold.text = TextDisplay (cusBtnClick.disSR);
     }
 
     public void GetManagerData(int _level)
     {
         cusBtnClick.mLevel = _level;
-        if (_level >= r.Manager.Count)
+        if (_level >= data.Manager.Count)
             return;
 
         SetLevel("Manager", _level);
 
         // In seconds. For example, PromptTime 1500 gives 7500, shown as 2 hours 5 minutes. The
         // base alone gives 1 hour 40 minutes.
-        currentPromptTime = defaultPromptTime + r.Manager[_level - 1].PromptTime;
+        currentPromptTime = defaultPromptTime + data.Manager[_level - 1].PromptTime;
         int hour = currentPromptTime / (60 * 60);
         int min = (currentPromptTime % (60 * 60)) / 60;
 
@@ -559,7 +559,7 @@ public class DefaultData
         PlayerPrefs.SetInt("MPromptTime", currentPromptTime);
 
         cusBtnClick.t_MPromptTime.text = str;
-        cusBtnClick.disM = r.Manager[_level - 1].GiveGold.ToString();
+        cusBtnClick.disM = data.Manager[_level - 1].GiveGold.ToString();
         cusBtnClick.t_MGiveGold.text = TextDisplay(cusBtnClick.disM);
     }
 
@@ -568,37 +568,37 @@ public class DefaultData
         cusBtnClick.d_IDLevel = _level;
         // A row must match both the id and the level. With no match, only d_IDLevel changes, and
         // with duplicates the last match wins.
-        for (int i = 0; i < r.DeviceID.Count; i++)
+        for (int i = 0; i < data.DeviceID.Count; i++)
         {
-            if (d_id == r.DeviceID[i].DeviceID && _level == r.DeviceID[i].Level)
+            if (d_id == data.DeviceID[i].DeviceID && _level == data.DeviceID[i].Level)
             {
                 cusBtnClick.d_IDLevel = _level;
 
-                double d = r.DeviceID[i].GoldAdd * 100;
-                cusBtnClick.d_ID = r.DeviceID[i].DeviceID;
+                double d = data.DeviceID[i].GoldAdd * 100;
+                cusBtnClick.d_ID = data.DeviceID[i].DeviceID;
                 cusBtnClick.t_DIDGoldAdd.text = d.ToString () + "%";
-                cusBtnClick.t_DIDName.text = r.DeviceID[i].DeviceName.ToString();
+                cusBtnClick.t_DIDName.text = data.DeviceID[i].DeviceName.ToString();
             }
         }
     }
 
     public void GetRolesData(string Rid, int _level)
     {
-        for (int i = 0; i < r.Roles.Count; i++)
+        for (int i = 0; i < data.Roles.Count; i++)
         {
             // Rid must be numeric, since Convert.ToInt32 parses it for every row.
-            if (System.Convert.ToInt32(Rid) == r.Roles[i].RolesID && _level == r.Roles[i].Level)
+            if (System.Convert.ToInt32(Rid) == data.Roles[i].RolesID && _level == data.Roles[i].Level)
             {
-                double d = r.Roles[i].PriceIncrease * 100;
+                double d = data.Roles[i].PriceIncrease * 100;
 
                 cusBtnClick.t_RLevel.text = _level.ToString();
-                cusBtnClick.t_RID.text = r.Roles[i].RolesID.ToString();
+                cusBtnClick.t_RID.text = data.Roles[i].RolesID.ToString();
                 cusBtnClick.t_CurRPI.text = d.ToString() + "%";
 
                 // The next-level bonus shown is the current one plus 10 points, not a value read
                 // from the table.
                 cusBtnClick.t_NextRPI.text = (d + 10).ToString() + "%";
-                cusBtnClick.disR = r.Roles[i].GiveGold.ToString();
+                cusBtnClick.disR = data.Roles[i].GiveGold.ToString();
 
                 Debug.Log(cusBtnClick.disR);
                 cusBtnClick.t_RGiveGold.text = TextDisplay(cusBtnClick.disR);
@@ -609,7 +609,7 @@ public class DefaultData
     public void GetUpgradeData(int _level)
     {
         upgrade.uLevel.text = _level.ToString();
-        if (_level >= r.Upgrade.Count)
+        if (_level >= data.Upgrade.Count)
             return;
 
         PlayerPrefs.SetInt("Upgrade", _level);
@@ -620,13 +620,13 @@ public class DefaultData
             // The reward comes from the previous level's row (L-2) and the exp needed from the
             // current row (L-1), so with this label present L must be at least 2. For example, L 3
             // takes the reward from row 1 and shows "2" and "3".
-            upgrade.disUp = r.Upgrade[_level - 2].GetGold.ToString();
+            upgrade.disUp = data.Upgrade[_level - 2].GetGold.ToString();
             upgrade.currentLevel.text = (_level - 1).ToString();
             upgrade.nextLevel.text = _level.ToString();
             upgrade.t_UGetGold.text = TextDisplay(upgrade.disUp);
         }
 
-        upgrade.t_UGiveExp = r.Upgrade[_level - 1].GiveExp;
+        upgrade.t_UGiveExp = data.Upgrade[_level - 1].GiveExp;
     }
 
     public void UpgradeGetGold()

@@ -77,7 +77,7 @@ public class HaveColtherCustomer : MonoBehaviour
         c_Agent.SetDestination(lockerRoom.position);
         sePre = GameObject.Find("changing1");
 
-        rData = DefaultData.Instance.r;
+        rData = DefaultData.Instance.data;
     }
     void Update()
     {

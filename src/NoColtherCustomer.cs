@@ -102,7 +102,7 @@ public class NoColtherCustomer : MonoBehaviour
         sePreChanging = GameObject.Find("changing2");
         clone = GameObject.Find("BirthPoint").GetComponent<ClonePrefab>();
         _collider = transform.GetComponent<Collider>();
-        rData = DefaultData.Instance.r;
+        rData = DefaultData.Instance.data;
     }
 
     //克隆方法
