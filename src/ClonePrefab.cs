@@ -87,9 +87,9 @@ public class ClonePrefab : MonoBehaviour
         currentNum++;
         return obj;
     }
-    public GameObject Clone(string obj)
+    public GameObject Clone(string objName)
     {
-        cPrefab = ObjectPool.GetInstance().GetObj("Customers/", obj);
+        cPrefab = ObjectPool.GetInstance().GetObj("Customers/", objName);
         return cPrefab;
     }
 }

@@ -319,7 +319,7 @@ public class DefaultData
         num += DExtra;
         // This must run before disCurrentGold is overwritten, so the sauna bonus is based on the
         // previous payout.
-        num += (long)(GetCurSGold() * SRExtra);
+        num += (long)(GetGoldPerSecond() * SRExtra);
         if (isDoubleGold)
             num *= 2;
         disCurrentGold = num;
@@ -332,7 +332,7 @@ public class DefaultData
     /// 获取一秒内金币数
     /// </summary>
     /// <returns></returns>
-    public double GetCurSGold()
+    public double GetGoldPerSecond()
     {
         // A long divided by a float gives a float. getGoldTime comes from the Speed table and must
         // be non-zero, or the rate is infinite.
@@ -626,7 +626,7 @@ public class DefaultData
             upgrade.t_UGetGold.text = TextDisplay(upgrade.disUp);
         }
 
-        upgrade.t_UGiveExp = data.Upgrade[_level - 1].GiveExp;
+        upgrade.uGiveExp = data.Upgrade[_level - 1].GiveExp;
     }
 
     public void UpgradeGetGold()
@@ -641,7 +641,7 @@ public class DefaultData
     public void UpgradeBtn()
     {
         // Exactly one of the upgrade button and the progress slider is visible.
-        if (Exp >= upgrade.t_UGiveExp)
+        if (Exp >= upgrade.uGiveExp)
         {
             btnClick.Upgrade.SetActive(true);
             upgrade.upgradeSlider.SetActive(false);

@@ -5,10 +5,10 @@ using UnityEngine.UI;
 
 public class GameRoot : MonoBehaviour
 {
-    public ClonePrefab BirthClone;
+    public ClonePrefab clone;
     void Start()
     {
-        BirthClone = GameObject.Find("BirthPoint").GetComponent<ClonePrefab>();
+        clone = GameObject.Find("BirthPoint").GetComponent<ClonePrefab>();
         // CustomerPanel is opened and closed right away, leaving MainPanel on top.
         UIManager.Instance.PushPanel(UIPanelType.MainPanel);
         UIManager.Instance.PushPanel(UIPanelType.CustomerPanel);
@@ -42,7 +42,7 @@ public class GameRoot : MonoBehaviour
         // Spawns one extra clone per WNExtra.
         for(int i = 0; i < DefaultData.Instance.WNExtra; i++)
         {
-            BirthClone.BirthClone();
+            clone.BirthClone();
         }
 
         // Loading is pushed last so it covers every panel opened above. It is popped after 2

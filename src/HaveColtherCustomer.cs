@@ -26,7 +26,7 @@ public class HaveColtherCustomer : MonoBehaviour
     [HideInInspector]
     public int saunaRoomCurrent;     //当前桑拿数量
     [HideInInspector]
-    public Transform SRPoint;     //淋浴点
+    public Transform ShowerRoom;     //淋浴点
     [HideInInspector]
     public Transform point;    //点
     [HideInInspector]
@@ -67,7 +67,7 @@ public class HaveColtherCustomer : MonoBehaviour
 
         endPoint = GameObject.Find("EndPoint").transform;
         clone = GameObject.Find("BirthPoint").GetComponent<ClonePrefab>();
-        SRPoint = GameObject.Find("ShowerRoomPoint").transform;
+        ShowerRoom = GameObject.Find("ShowerRoomPoint").transform;
 
         isGate = GameObject.Find("Gate").GetComponent<ISGate>();
 

@@ -106,9 +106,9 @@ public class NoColtherCustomer : MonoBehaviour
     }
 
     //克隆方法
-    public GameObject Clone(string obj)
+    public GameObject Clone(string objName)
     {
-        return ObjectPool.GetInstance().GetObj("Pre/", obj);
+        return ObjectPool.GetInstance().GetObj("Pre/", objName);
     }
     void Update()
     {

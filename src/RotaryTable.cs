@@ -12,7 +12,7 @@ public class RotaryTable : MonoBehaviour
     public float rtMaxTime = 5f;
     private GameObject rollPointer;
     private float initSpeed;
-    private int reward;
+    private int rewardAngle;
     public float rtCurrentTime;
 
     private bool isRt;
@@ -29,8 +29,8 @@ public class RotaryTable : MonoBehaviour
         GoldPSPoint = GameObject.Find("RTGoldPSPoint");
     }
     /// <summary>
-    /// The prize is paid at once, before the spin animation. reward holds the pointer's z angle in
-    /// degrees for that prize's segment.
+    /// The prize is paid at once, before the spin animation. rewardAngle holds the pointer's z angle
+    /// in degrees for that prize's segment.
     /// </summary>
     public void GetReward()
     {
@@ -42,38 +42,39 @@ public class RotaryTable : MonoBehaviour
         switch (Random.Range(0, 6))
         {
             case 0:
-                reward = 240;
-                // Gold prizes scale with GetCurSGold(). Example: at 3 per unit, case 0 pays 1500.
-                curGoldCount = DefaultData.Instance.GetCurSGold() * 500d;
+                rewardAngle = 240;
+                // Gold prizes scale with GetGoldPerSecond(). Example: at 3 per second, case 0
+                // pays 1500.
+                curGoldCount = DefaultData.Instance.GetGoldPerSecond() * 500d;
                 GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = true;
                 break;
             case 1:
-                reward = 120;
-                curGoldCount = DefaultData.Instance.GetCurSGold() * 1000d;
+                rewardAngle = 120;
+                curGoldCount = DefaultData.Instance.GetGoldPerSecond() * 1000d;
                 GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = true;
                 break;
             case 2:
-                reward = 0;
-                curGoldCount = DefaultData.Instance.GetCurSGold() * 2000d;
+                rewardAngle = 0;
+                curGoldCount = DefaultData.Instance.GetGoldPerSecond() * 2000d;
                 GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = true;
                 break;
             case 3:
-                reward = 300;
+                rewardAngle = 300;
                 GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = false;
                 curDiamondCount = 10;
                 break;
             case 4:
-                reward = 180;
+                rewardAngle = 180;
                 GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = false;
                 curDiamondCount = 50;
                 break;
             case 5:
-                reward = 60;
+                rewardAngle = 60;
                 GoldPSPoint.GetComponent<UICurrencyCollect>().isGold = false;
                 curDiamondCount = 100;
                 break;
         }
-        targetAngles = Quaternion.Euler(0, 0, reward);
+        targetAngles = Quaternion.Euler(0, 0, rewardAngle);
         DefaultData.Instance.GetRTDiamond(curDiamondCount);
         // The cast drops any fractional gold.
         disGold += (long)(curGoldCount);   

@@ -8,7 +8,7 @@ public class Upgrade : MonoBehaviour
     public Slider uSlider;
     public Text uLevel;
     public Text t_UGetGold;
-    public float t_UGiveExp;
+    public float uGiveExp;
     public float currentExp;
     public float sValue;
     public Text currentLevel;
@@ -48,7 +48,7 @@ public class Upgrade : MonoBehaviour
         DefaultData.Instance.UpgradeBtn();
         // Fraction of the experience needed for the next level. Example: 30 / 120 = 0.25 fills a
         // quarter of the slider.
-        sValue = currentExp / t_UGiveExp;
+        sValue = currentExp / uGiveExp;
         uSlider.value = sValue;
     }
     public void OnClickUpgradeBtn()

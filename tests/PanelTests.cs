@@ -95,7 +95,7 @@ public class PanelTests : GameTest
         PlayerLoop.Run(3);
         Game.Click("RotaryTableBtn");
         long gold = Gold;
-        double rate = Data.GetCurSGold();
+        double rate = Data.GetGoldPerSecond();
         Assert.True(Game.Click("SpinBtn"));
         PlayerLoop.Run(0.5f);
         long goldWon = Gold - gold;
