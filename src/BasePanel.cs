@@ -73,7 +73,7 @@ public class BasePanel : MonoBehaviour
         {
             if (bt.name == childName)
             {
-                closeBt = bt.GetComponent<Button>();
+                closeBt = bt;
             }
         }
 

@@ -308,8 +308,7 @@ public class ButtonClick : MonoBehaviour
 
     private GameObject FindObject(string findName)
     {
-        GameObject _obj = GameObject.Find(findName);
-        return _obj;
+        return GameObject.Find(findName);
     }
 
     public void OnClickPriceBtn()

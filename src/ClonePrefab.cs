@@ -71,15 +71,13 @@ public class ClonePrefab : MonoBehaviour
     {
         // The int overload of Random.Range excludes its upper bound, so with num = 5 only "A" to
         // "E" are picked.
-        int num1 = Random.Range(0, num);
-        c_Name = cNames[num1];
+        c_Name = cNames[Random.Range(0, num)];
     }
     //用于默认情况下生成客人
     public GameObject BirthClone()
     {
         CustomerCloneName();
-        string s = c_Name + "2";
-        GameObject obj = ObjectPool.GetInstance().GetObj("Customers/", s);
+        GameObject obj = ObjectPool.GetInstance().GetObj("Customers/", c_Name + "2");
         obj.transform.parent = clonePoint;
         obj.transform.position = clonePoint.position;
         obj.SetActive(true);

@@ -370,14 +370,12 @@ public class DefaultData
         btnClick.cDisplayTime = Time.time;
     }
 
-    public void GetSRDiamond(string day)
+    public void GetSRDiamond(string dayName)
     {
         long haveDiamond = System.Convert.ToInt64(disDiamond);
-        long num = 0;
         // The Text must hold a plain integer, because a value abbreviated by TextDisplay makes
         // Convert.ToInt64 throw.
-        num += System.Convert.ToInt64(GameObject.Find(day).GetComponent<Text>().text);
-        haveDiamond += num;
+        haveDiamond += System.Convert.ToInt64(GameObject.Find(dayName).GetComponent<Text>().text);
         disDiamond = haveDiamond.ToString();
         btnClick.Diamond.text = TextDisplay(disDiamond);
     }
@@ -404,7 +402,7 @@ public class DefaultData
 
         SetLevel("Price",_level);
 
-        btnClick.disPrice = data.Price[_level - 1].GiveGold.ToString();
+        btnClick.disPrice = data.Price[_level - 1].GiveGold;
         btnClick.priceGetGold = System.Convert.ToInt64(data.Price[_level - 1].GetGold);
         btnClick.t_PriceGiveGold.text = TextDisplay (btnClick.disPrice);
     }
@@ -417,12 +415,12 @@ public class DefaultData
 
         SetLevel("Speed", _level);
 
-        btnClick.disSpeed = data.Speed[_level - 1].GiveGold.ToString();
+        btnClick.disSpeed = data.Speed[_level - 1].GiveGold;
         btnClick.getGoldTime = float.Parse(data.Speed[_level - 1].GetGoldTime, System.Globalization.CultureInfo.InvariantCulture);
         btnClick.speedTime = float.Parse(data.Speed[_level - 1].GetSpeed, System.Globalization.CultureInfo.InvariantCulture);
         // Each speed level adds its GetSpeed to aniSpeed instead of replacing it, so calling this
         // twice for one level adds twice. For example, aniSpeed 1 with GetSpeed 0.2 gives 1.2.
-        aniSpeed += 1 * btnClick.speedTime;
+        aniSpeed += btnClick.speedTime;
         btnClick.t_SpeedGiveGold.text = TextDisplay (btnClick.disSpeed);
     }
 
@@ -435,7 +433,7 @@ public class DefaultData
 
         SetLevel("Device", _level);
 
-        btnClick.disDevice = data.Device[_level - 1].GiveGold.ToString();
+        btnClick.disDevice = data.Device[_level - 1].GiveGold;
         btnClick.deviceID = System.Convert.ToInt32(data.Device[_level - 1].DeviceID);
         loadPro.LoadProjectPrefab(btnClick.deviceID);
         btnClick.t_DeviceGiveGold.text = TextDisplay(btnClick.disDevice);
@@ -448,7 +446,7 @@ public class DefaultData
     public void LoadDeviceTODeviceLevel(int deviceLevel)
     {
         btnClick.t_DeviceLevel.text = deviceLevel.ToString();
-        btnClick.disDevice = data.Device[deviceLevel - 1].GiveGold.ToString();
+        btnClick.disDevice = data.Device[deviceLevel - 1].GiveGold;
         btnClick.deviceID = System.Convert.ToInt32(data.Device[deviceLevel - 1].DeviceID);
         btnClick.t_DeviceGiveGold.text = TextDisplay(btnClick.disDevice);
 
@@ -577,7 +575,7 @@ public class DefaultData
                 double d = data.DeviceID[i].GoldAdd * 100;
                 cusBtnClick.d_ID = data.DeviceID[i].DeviceID;
                 cusBtnClick.t_DIDGoldAdd.text = d.ToString () + "%";
-                cusBtnClick.t_DIDName.text = data.DeviceID[i].DeviceName.ToString();
+                cusBtnClick.t_DIDName.text = data.DeviceID[i].DeviceName;
             }
         }
     }

@@ -27,7 +27,7 @@ public class DrinkBottle : MonoBehaviour
     {
         // Moves in world space along DrinkAngles' right axis at speed units per second,
         // independent of the bottle's own rotation.
-        transform.Translate(drinkAngles.transform.right * speed * Time.deltaTime, Space.World);
+        transform.Translate(drinkAngles.right * speed * Time.deltaTime, Space.World);
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
@@ -48,22 +48,22 @@ public class DrinkBottle : MonoBehaviour
         if (other.gameObject.name.Equals("UpWall"))
         {
             angle += ranAngle;
-            drinkAngles.transform.Rotate(0, 0, angle);
+            drinkAngles.Rotate(0, 0, angle);
         }
         if (other.gameObject.name.Equals("DownWall"))
         {
             angle += ranAngle;
-            drinkAngles.transform.Rotate(0, 0, angle);
+            drinkAngles.Rotate(0, 0, angle);
         }
         if (other.gameObject.name.Equals("LeftWall"))
         {
             angle += ranAngle;
-            drinkAngles.transform.Rotate(0, 0, angle);
+            drinkAngles.Rotate(0, 0, angle);
         }
         if (other.gameObject.name.Equals("RightWall"))
         {
             angle += ranAngle;
-            drinkAngles.transform.Rotate(0, 0, angle);
+            drinkAngles.Rotate(0, 0, angle);
         }
     }
 

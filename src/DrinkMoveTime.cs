@@ -79,8 +79,8 @@ public class DrinkMoveTime : MonoBehaviour
     public void DrinkGold()
     {
         itemGold = System.Convert.ToInt64(DefaultData.Instance.disGold);
-        goldSpeed = System.Convert.ToDouble(DefaultData.Instance.btnClick.getGoldTime);
-        currentGetGold = System.Convert.ToInt64(DefaultData.Instance.btnClick.priceGetGold);
+        goldSpeed = DefaultData.Instance.btnClick.getGoldTime;
+        currentGetGold = DefaultData.Instance.btnClick.priceGetGold;
         // isDrinkMove is set just before this call and cleared here, so the payout is worked out
         // once per appearance.
         if (isDrinkMove)

@@ -153,7 +153,7 @@ public class HaveColtherCustomer : MonoBehaviour
                 //从列队中删除从c_Prefab点
                 if (loadPro.listProject.Count > 0)
                 {
-                    c_Prefab.GetComponent<NoColtherCustomer>().point = loadPro.listProject[0].transform;
+                    c_Prefab.GetComponent<NoColtherCustomer>().point = loadPro.listProject[0];
                     loadPro.listProject.Remove(loadPro.listProject[0]);
                     //改变状态
                     isPoint = true;

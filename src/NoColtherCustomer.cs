@@ -101,7 +101,7 @@ public class NoColtherCustomer : MonoBehaviour
         sePreSweat = GameObject.Find("zhengqi");
         sePreChanging = GameObject.Find("changing2");
         clone = GameObject.Find("BirthPoint").GetComponent<ClonePrefab>();
-        _collider = transform.GetComponent<Collider>();
+        _collider = GetComponent<Collider>();
         rData = DefaultData.Instance.data;
     }
 
@@ -255,7 +255,7 @@ public class NoColtherCustomer : MonoBehaviour
         if (other.CompareTag("Project") && other.transform.Equals(point))
         { 
                 //临时保存项目点
-                project = other.gameObject.transform;
+                project = other.transform;
                 c_Agent.isStopped = true;      //运行状态
                 c_Agent.enabled = false;        //开启关闭计算范围
                 _collider.enabled = false;      //消除碰撞范围
@@ -376,7 +376,7 @@ public class NoColtherCustomer : MonoBehaviour
         //关闭资源特效
         if (ani == 2)
         {
-            ObjectPool.GetInstance().RecycleObj(waiter.gameObject); //回收服务人员
+            ObjectPool.GetInstance().RecycleObj(waiter); //回收服务人员
         }
         else if (WaterRipple != null)
         {

@@ -40,7 +40,7 @@ public class OfflineTimeManager : MonoBehaviour
         double seconds = System.Math.Min(time, maxTime);
 
         ButtonClick btnClick = DefaultData.Instance.btnClick;
-        long goldTime = btnClick.priceGetGold / System.Convert.ToInt64((double)btnClick.getGoldTime);
+        long goldTime = btnClick.priceGetGold / System.Convert.ToInt64(btnClick.getGoldTime);
         long gold = (long)(seconds * goldTime);
 
         if (t_ORGetGold)

@@ -43,8 +43,7 @@ public class SignInRewards : MonoBehaviour
         {
             // With no saved claim, the default DateTime is used, so it never matches today and the
             // first claim is allowed.
-            System.DateTime time = new System.DateTime();
-            return time.ToString();
+            return new System.DateTime().ToString();
         }
 
     }
@@ -94,7 +93,7 @@ public class SignInRewards : MonoBehaviour
         SetSignDate(signDate);
         SetSignNum(signNum);
         // Index of the day just claimed. Example: the third claim reads child 2. That child's
-        // object name is the diamond amount paid.
+        // Text holds the diamond amount paid.
         SetDiamond(signNum - 1);
         DiamondImage(signNum);
         // The cells are drawn for all seven days before the reset. The next GetSignNum then
@@ -160,8 +159,7 @@ public class SignInRewards : MonoBehaviour
     }
     public void SetDiamond(int day)
     {
-        string diamondCount = diamondText.GetChild(day).gameObject.name;
-        DefaultData.Instance.GetSRDiamond(diamondCount);
+        DefaultData.Instance.GetSRDiamond(diamondText.GetChild(day).name);
         Debug.Log(DefaultData.Instance.btnClick.Diamond.transform.position);
     }
 }

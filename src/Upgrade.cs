@@ -55,7 +55,7 @@ public class Upgrade : MonoBehaviour
     {
         // Levels are 1-based and the table is 0-based, so level 3 reads Upgrade[2]. The cost is
         // read before the level increments.
-        int subExp = (int)DefaultData.Instance.data.Upgrade[upgradeLevel - 1].GiveExp;
+        int subExp = DefaultData.Instance.data.Upgrade[upgradeLevel - 1].GiveExp;
         // The texts are looked up at click time, when the upgrade panel's objects exist.
         GetUpgradeText();
         upgradeLevel++;

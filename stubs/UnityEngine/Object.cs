@@ -98,7 +98,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;   // not in the spec's list; NoColtherCustomer calls waiter.gameObject
         public bool activeSelf => active;
         public string tag { get; set; } = "Untagged";
 
